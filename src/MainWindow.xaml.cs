@@ -114,6 +114,14 @@ namespace quanoTix
                 JavaScriptSerializer js = new JavaScriptSerializer();
                 App.currentUser = js.Deserialize<User>(responseFromServer);
 
+                // BeforeRoot restores the signed-in user from these on the next start.
+                Properties.Settings.Default.Name = App.currentUser.name;
+                Properties.Settings.Default.L_name = App.currentUser.l_name;
+                Properties.Settings.Default.Username = App.currentUser.email;
+                Properties.Settings.Default.isCustomer = App.currentUser.isCustomer;
+                Properties.Settings.Default.isRooted = App.currentUser.isRooted;
+                Properties.Settings.Default.Save();
+
                 BeforeRoot br = new BeforeRoot();
                 br.Show();
                 Close();

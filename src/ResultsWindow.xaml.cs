@@ -161,7 +161,7 @@ namespace quanoTix
             t.Start();
             if (App.currentUser == null)
             {
-                LoginWindow lw = new LoginWindow();
+                MainWindow lw = new MainWindow();
                 lw.ShowDialog();
             }
             else 

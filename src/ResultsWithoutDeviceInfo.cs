@@ -95,7 +95,7 @@ namespace quanoTix
             thread.Start();
             if (App.currentUser == null)
             {
-                var loginWindow = new LoginWindow();
+                var loginWindow = new MainWindow();
                 loginWindow.ShowDialog();
             }
             else
