@@ -87,6 +87,7 @@ namespace quanoTix
         /// </summary>
         public static void SendStatistic(String page)
         {
+            WebResponse response = null;
             try
             {
                 WebRequest request = WebRequest.Create(analyticsHost);
@@ -121,7 +122,7 @@ namespace quanoTix
 
                 // GetResponse waits for the server reply, so the calling thread is blocked until
                 // it arrives or fails.
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
 
@@ -139,6 +140,8 @@ namespace quanoTix
 
             }catch(Exception e)
             {
+                (e as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 Console.WriteLine(e.Message);
             }
             
@@ -154,6 +157,7 @@ namespace quanoTix
 
            
                 
+            WebResponse response = null;
             try
             {
                 WebRequest request = WebRequest.Create(analyticsHost);
@@ -184,7 +188,7 @@ namespace quanoTix
 
 
 
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
 
@@ -196,15 +200,17 @@ namespace quanoTix
 
                 String sResponse = sr.ReadToEnd();
 
+                Console.WriteLine("response CODE "+((HttpWebResponse)response).StatusCode);
+
                 sr.Close();
                 requestStream.Close();
                 response.Close();
 
-                Console.WriteLine("response CODE "+((HttpWebResponse)response).StatusCode);
-
             }
             catch (Exception e)
             {
+                (e as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 Console.WriteLine(e.Message);
             }
            
@@ -217,6 +223,7 @@ namespace quanoTix
         public static void sendEventClose(String page)
         {
 
+            WebResponse response = null;
             try
             {
                 WebRequest request = WebRequest.Create(analyticsHost);
@@ -247,7 +254,7 @@ namespace quanoTix
 
 
 
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
 
@@ -259,15 +266,16 @@ namespace quanoTix
 
                 String sResponse = sr.ReadToEnd();
 
+                Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
+
                 sr.Close();
                 requestStream.Close();
                 response.Close();
-
-
-                Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
             }
             catch (Exception e)
             {
+                (e as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 Console.WriteLine(e.Message);
             }
 

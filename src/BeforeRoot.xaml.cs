@@ -85,9 +85,9 @@ namespace quanoTix
             threadStatistic.Start();
         }
 
-        private static void ExecuteCommand(string fileName, string arguments)
+        private static int ExecuteCommand(string fileName, string arguments)
         {
-            int exitCode;
+            int exitCode = -1;
             ProcessStartInfo processInfo;
             Process process;
 
@@ -98,7 +98,7 @@ namespace quanoTix
 
             try
             {
-                // A missing or failing executable throws here, and the catch ignores it silently.
+                // A missing or failing executable throws here, and the catch leaves the exit code -1.
                 process = Process.Start(processInfo);
                 process.WaitForExit();
 
@@ -110,6 +110,7 @@ namespace quanoTix
             {
 
             }
+            return exitCode;
         }
 
         private void completeInstall()
@@ -117,6 +118,7 @@ namespace quanoTix
             bool firstLaunch = Properties.Settings.Default.isFirstLaunch;
             if(!firstLaunch)
             {
+                System.Net.WebResponse response = null;
                 try
                 {
                     System.Net.WebRequest webRequest = System.Net.WebRequest.Create(App.host + "/addCompleteInstall");
@@ -128,7 +130,7 @@ namespace quanoTix
                     var stream = webRequest.GetRequestStream();
                     stream.Write(data, 0, data.Length);
                     stream.Close();
-                    var response = webRequest.GetResponse();
+                    response = webRequest.GetResponse();
                     stream = response.GetResponseStream();
                     var reader = new System.IO.StreamReader(stream);
                     string json = reader.ReadToEnd();
@@ -142,6 +144,8 @@ namespace quanoTix
                 }
                 catch( Exception ex )
                 {
+                    (ex as System.Net.WebException)?.Response?.Close();
+                    if (response != null) response.Close();
                     Console.WriteLine(ex.ToString());
                 }
             }
@@ -160,12 +164,14 @@ namespace quanoTix
             {
                 try
                 {
-                    // The installer path is taken from the current working directory, not from the
-                    // executable folder.
-                    String driver = System.IO.Directory.GetCurrentDirectory() + "\\UniversalAdbDriverSetup.msi";
+                    // The installer is taken from the executable folder, whatever the working directory.
+                    String driver = GetExecutablePath() + "\\UniversalAdbDriverSetup.msi";
 
-                    // /i installs the package and /qn runs it with no user interface.
-                    ExecuteCommand("msiexec", "/i \"" + driver + "\" /qn");
+                    // /i installs the package and /qn runs it with no user interface. msiexec
+                    // returns 0 on success and 3010 on success that needs a restart; on any other
+                    // code DriverInstalled stays false and the install is tried again next launch.
+                    int exitCode = ExecuteCommand("msiexec", "/i \"" + driver + "\" /qn");
+                    if (exitCode != 0 && exitCode != 3010) return;
                     Properties.Settings.Default.DriverInstalled = true;
                     Properties.Settings.Default.Save();
                 } catch {

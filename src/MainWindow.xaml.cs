@@ -54,6 +54,7 @@ namespace quanoTix
             }
 
 
+            WebResponse response = null;
             try
             {
                 WebRequest request = WebRequest.Create(App.host + "/login");
@@ -82,7 +83,7 @@ namespace quanoTix
                 btnSubmit.IsEnabled = false;
 
                 // Get the response.
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
 
@@ -95,6 +96,9 @@ namespace quanoTix
                 // Read the content.
                 string responseFromServer = reader.ReadToEnd();
 
+                // The status code can't be read once the response is closed.
+                HttpStatusCode statusCode = ((HttpWebResponse)response).StatusCode;
+
                 // Clean up the streams.
                 reader.Close();
                 dataStream.Close();
@@ -103,7 +107,7 @@ namespace quanoTix
                 Console.WriteLine("response = " + responseFromServer);
 
 
-                if (((HttpWebResponse)response).StatusCode == HttpStatusCode.NoContent)
+                if (statusCode == HttpStatusCode.NoContent)
                 {
                     lblErrorExceed.Visibility = System.Windows.Visibility.Visible;
                     return;
@@ -128,6 +132,9 @@ namespace quanoTix
             }
             catch (Exception ex)
             {
+                // An error status comes as a WebException whose response must be closed too.
+                (ex as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 lblErrorLogin.Content = "Invalid login or password";
                 lblErrorLogin.Visibility = System.Windows.Visibility.Visible;
             }
@@ -256,6 +263,7 @@ namespace quanoTix
                 return;
             }
             
+            WebResponse response = null;
             try
             {
                 WebRequest request = System.Net.WebRequest.Create(App.host + "/registerAgent");
@@ -284,7 +292,7 @@ namespace quanoTix
                 btnSubmit.IsEnabled = false;
 
                 // Get the response.
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
 
@@ -313,6 +321,8 @@ namespace quanoTix
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 lblErrorRegistration.Content = "Can't registrate user";
                 lblErrorRegistration.Visibility = System.Windows.Visibility.Visible;
             }

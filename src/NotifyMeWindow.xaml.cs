@@ -42,6 +42,7 @@ namespace quanoTix
                 build = App.currentDevice.build;
             }
 
+            WebResponse response = null;
             try
             {
                 WebRequest request = System.Net.WebRequest.Create(App.host + "/notifyMe");
@@ -69,7 +70,7 @@ namespace quanoTix
                 btnSubmit.IsEnabled = false;
 
                 // Get the response.
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 // Get the stream containing content returned by the server.
                 dataStream = response.GetResponseStream();
@@ -91,6 +92,8 @@ namespace quanoTix
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 Console.WriteLine(ex.Message);
                 lblError.Content = Properties.Resources.ServerError;
                 lblError.Visibility = System.Windows.Visibility.Visible;

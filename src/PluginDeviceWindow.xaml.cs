@@ -79,6 +79,7 @@ namespace quanoTix
 
         private void checkDevice(string android, string build, string model, string manufacturer, bool isRooted)
         {
+            WebResponse response = null;
             try
             {
                 WebRequest request = WebRequest.Create(App.host + "/checkDevice");
@@ -104,7 +105,7 @@ namespace quanoTix
                 dataStream.Close();
 
                 // Get the response.
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 // Get the stream containing content returned by the server.
                 dataStream = response.GetResponseStream();
@@ -133,6 +134,8 @@ namespace quanoTix
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 Console.WriteLine(ex.Message);
                 Dispatcher.Invoke(new Action(() => lblStatus.Content = Properties.Resources.ServerError));
             }

@@ -71,6 +71,7 @@ namespace quanoTix
 
         public void sendEvent(string eventName)
         {
+            WebResponse response = null;
             try
             {
                 WebRequest request = WebRequest.Create(App.analyticsHost);
@@ -96,7 +97,7 @@ namespace quanoTix
                 dataStream.Close();
 
                 // Get the response.
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
 
@@ -109,15 +110,17 @@ namespace quanoTix
                 // Read the content.
                 string responseFromServer = reader.ReadToEnd();
 
+                Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
+
                 // Clean up the streams.
                 reader.Close();
                 dataStream.Close();
                 response.Close();
-
-                Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
+                if (response != null) response.Close();
 
                 Console.WriteLine(ex.Message);
 

@@ -53,6 +53,7 @@ namespace quanoTix
 
         public void sendEvent(string eventName)
         {
+            WebResponse response = null;
             try
             {
                 var request = WebRequest.Create(App.analyticsHost);
@@ -65,18 +66,20 @@ namespace quanoTix
                 Stream dataStream = request.GetRequestStream();
                 dataStream.Write(byteArray, 0, byteArray.Length);
                 dataStream.Close();
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
                 dataStream = response.GetResponseStream();
                 var reader = new StreamReader(dataStream);
                 string responseFromServer = reader.ReadToEnd();
+                Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
                 reader.Close();
                 dataStream.Close();
                 response.Close();
-                Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
+                if (response != null) response.Close();
                 Console.WriteLine(ex.Message);
             }
         }

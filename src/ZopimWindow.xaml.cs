@@ -35,9 +35,9 @@ namespace quanoTix
         public void openZopim()
         {
             if (App.currentUser != null && App.currentDevice != null)
-                webBrowser.Navigate(App.hostChat+"?name=" + WebUtility.UrlEncode(App.currentUser.name + " " + App.currentUser.l_name)  +"&email=" + App.currentUser.email+"&model="+ WebUtility.UrlEncode(App.currentDevice.model) + "&android=" + WebUtility.UrlEncode(App.currentDevice.android) + "&build=" + WebUtility.UrlEncode(App.currentDevice.build));
+                webBrowser.Navigate(App.hostChat+"?name=" + WebUtility.UrlEncode(App.currentUser.name + " " + App.currentUser.l_name)  +"&email=" + WebUtility.UrlEncode(App.currentUser.email)+"&model="+ WebUtility.UrlEncode(App.currentDevice.model) + "&android=" + WebUtility.UrlEncode(App.currentDevice.android) + "&build=" + WebUtility.UrlEncode(App.currentDevice.build));
             else if (App.currentUser != null)
-                webBrowser.Navigate(App.hostChat + "?name=" + WebUtility.UrlEncode(App.currentUser.name + " " + App.currentUser.l_name) + "&email=" + App.currentUser.email + "&model=&android=&build="  );
+                webBrowser.Navigate(App.hostChat + "?name=" + WebUtility.UrlEncode(App.currentUser.name + " " + App.currentUser.l_name) + "&email=" + WebUtility.UrlEncode(App.currentUser.email) + "&model=&android=&build="  );
             else
                 webBrowser.Navigate(App.hostChat);
         }
