@@ -29,18 +29,14 @@ namespace quanoTix
 
         public BeforeRoot()
         {
-            String language;
-            System.Globalization.CultureInfo cultureInfoHasCurrentCulture;
-
             // получая параметры языка
             try
             {
                 // The UI culture is set before InitializeComponent so localized resources load in
                 // the saved language. An empty or non-numeric Lang makes int.Parse throw, and the
                 // catch then keeps the system UI culture.
-                language = getlanguage();
-                cultureInfoHasCurrentCulture = new System.Globalization.CultureInfo(int.Parse(language));
-                Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.GetCultureInfo(cultureInfoHasCurrentCulture.Name);
+                System.Globalization.CultureInfo cultureInfo = new System.Globalization.CultureInfo(int.Parse(getlanguage()));
+                Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.GetCultureInfo(cultureInfo.Name);
             }
             catch
             {
@@ -115,8 +111,7 @@ namespace quanoTix
 
         private void completeInstall()
         {
-            bool firstLaunch = Properties.Settings.Default.isFirstLaunch;
-            if(!firstLaunch)
+            if(!Properties.Settings.Default.isFirstLaunch)
             {
                 System.Net.WebResponse response = null;
                 try
@@ -158,9 +153,8 @@ namespace quanoTix
 
         private void InstallDriver()
         {
-            bool isInstalledDriver = Properties.Settings.Default.DriverInstalled;
             // Once DriverInstalled is saved, the installer is skipped on later launches.
-            if(!isInstalledDriver)
+            if(!Properties.Settings.Default.DriverInstalled)
             {
                 try
                 {
