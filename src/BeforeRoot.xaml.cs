@@ -35,8 +35,7 @@ namespace quanoTix
                 // The UI culture is set before InitializeComponent so localized resources load in
                 // the saved language. An empty or non-numeric Lang makes int.Parse throw, and the
                 // catch then keeps the system UI culture.
-                System.Globalization.CultureInfo cultureInfo = new System.Globalization.CultureInfo(int.Parse(getlanguage()));
-                Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.GetCultureInfo(cultureInfo.Name);
+                Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.GetCultureInfo(int.Parse(getlanguage()));
             }
             catch
             {
