@@ -132,7 +132,7 @@ namespace quanoTix
 
                 StreamReader sr = new StreamReader(requestStream);
 
-                String sResponse = sr.ReadToEnd();
+                sr.ReadToEnd();
 
                 sr.Close();
                 requestStream.Close();
@@ -198,7 +198,7 @@ namespace quanoTix
 
                 StreamReader sr = new StreamReader(requestStream);
 
-                String sResponse = sr.ReadToEnd();
+                sr.ReadToEnd();
 
                 Console.WriteLine("response CODE "+((HttpWebResponse)response).StatusCode);
 
@@ -264,7 +264,7 @@ namespace quanoTix
 
                 StreamReader sr = new StreamReader(requestStream);
 
-                String sResponse = sr.ReadToEnd();
+                sr.ReadToEnd();
 
                 Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
 

@@ -127,7 +127,7 @@ namespace quanoTix
                     response = webRequest.GetResponse();
                     stream = response.GetResponseStream();
                     var reader = new System.IO.StreamReader(stream);
-                    string json = reader.ReadToEnd();
+                    reader.ReadToEnd();
                     reader.Close();
                     stream.Close();
                     response.Close();

@@ -108,7 +108,7 @@ namespace quanoTix
                 StreamReader reader = new StreamReader(dataStream);
 
                 // Read the content.
-                string responseFromServer = reader.ReadToEnd();
+                reader.ReadToEnd();
 
                 Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
 
@@ -203,7 +203,7 @@ namespace quanoTix
                 StreamReader reader = new StreamReader(dataStream);
 
                 // Read the content.
-                string responseFromServer = reader.ReadToEnd();
+                reader.ReadToEnd();
 
                 // Clean up the streams.
                 reader.Close();

@@ -70,7 +70,7 @@ namespace quanoTix
                 Console.WriteLine(((HttpWebResponse)response).Cookies);
                 dataStream = response.GetResponseStream();
                 var reader = new StreamReader(dataStream);
-                string responseFromServer = reader.ReadToEnd();
+                reader.ReadToEnd();
                 Console.WriteLine("response CODE " + ((HttpWebResponse)response).StatusCode);
                 reader.Close();
                 dataStream.Close();
@@ -118,7 +118,7 @@ namespace quanoTix
                     Console.WriteLine(((HttpWebResponse)response).StatusDescription);
                     dataStream = response.GetResponseStream();
                     var reader = new StreamReader(dataStream);
-                    string responseFromServer = reader.ReadToEnd();
+                    reader.ReadToEnd();
                     reader.Close();
                     dataStream.Close();
                     response.Close();
