@@ -145,7 +145,7 @@ namespace quanoTix
             }
         }
 
-        private static string GetExecutablePath()
+        internal static string GetExecutablePath()
         {
             return System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
         }

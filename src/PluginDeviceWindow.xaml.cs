@@ -38,7 +38,7 @@ namespace quanoTix
 
         private static string ExecuteAdb(string arguments)
         {
-            ProcessStartInfo processInfo = new ProcessStartInfo(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "adb.exe"), arguments);
+            ProcessStartInfo processInfo = new ProcessStartInfo(System.IO.Path.Combine(BeforeRoot.GetExecutablePath(), "adb.exe"), arguments);
             processInfo.CreateNoWindow = true;
             processInfo.UseShellExecute = false;
             processInfo.RedirectStandardOutput = true;
